@@ -1,0 +1,106 @@
+using NorneTo.Helpers;
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Data;
+using static NorneTo.Helpers.StatsHelper;
+
+namespace NorneTo.ViewModel
+{
+    /// <summary>
+    /// View model for the application-use table. Each load replaces the whole view instead of
+    /// editing the rows in place.
+    /// </summary>
+    class ViewModelStatsEvents : ViewModelBase
+    {
+        private ICollectionView _eventosAplicacion;
+        public ICollectionView EventosAplicacion
+        {
+            get
+            {
+                return _eventosAplicacion;
+            }
+
+            set
+            {
+                if (_eventosAplicacion != value)
+                {
+                    _eventosAplicacion = value;
+                    RaisePropertyChanged("EventosAplicacion");
+                }
+            }
+        }
+        RelayCommand _selectedOptionCommand;
+        public RelayCommand ClickCommand { get => _selectedOptionCommand; set => _selectedOptionCommand = value; }
+        public ViewModelStatsEvents()
+        {
+            LoadStatsFromInterval();
+            ClickCommand = new RelayCommand(Click);
+
+
+        }
+
+        /* PARAMETER CORRESPONDE A 
+         * 
+         * "mes"
+         * "dia
+         * "hora"
+         */
+        private void Click(object parameter)
+        {
+            if (parameter == null)
+                return;
+
+            string condition = parameter.ToString();
+
+            // Each option sets a start time counted back from now. Any other non-null value loads
+            // with the default start.
+            switch (condition)
+            {
+                case "mes":
+                    LoadStatsFromInterval(DateTime.Now.AddMonths(-1));
+                    break;
+                case "dia":
+                    LoadStatsFromInterval(DateTime.Now.AddDays(-1));
+                    break;
+                case "hora":
+                    LoadStatsFromInterval(DateTime.Now.AddHours(-1));
+                    break;
+                default:
+                    LoadStatsFromInterval();
+                    break;
+            }
+
+
+
+
+
+        }
+        /// <summary>
+        /// The default argument is DateTime's zero value (1 January of year 1), so a call without
+        /// arguments passes the earliest possible start.
+        /// </summary>
+        public void LoadStatsFromInterval(DateTime fechaInicio = new DateTime())
+        {
+            // The query runs on a worker thread, and the view is replaced only once the list is
+            // ready.
+            Task.Run(() =>
+            {
+                List<StatsAppUse> list = new List<StatsAppUse>();
+
+                list = StatsHelper.loadDataGridWithGroupStatsByAppUse(fechaInicio);
+
+
+                var observable = new ObservableCollection<StatsAppUse>(list);
+
+                // A fresh collection gets a new default view, so the setter's inequality check
+                // passes and the change is raised on every load.
+                EventosAplicacion = CollectionViewSource.GetDefaultView(observable);
+
+            });
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace WcfServiceLibraryBackLED
+{
+    /// <summary>
+    /// Internal type with no members, so instances carry no state.
+    /// </summary>
+    class InternetState
+    {
+    }
+}
