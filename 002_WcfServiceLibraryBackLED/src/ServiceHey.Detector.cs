@@ -1,0 +1,9 @@
+namespace WcfServiceLibraryBackLED
+{
+    public partial class ServiceHey
+    {
+        public void SaveStudentResponse(TypeStat type, Response response, Asignatura subject, bool examMode, string student, string school)
+        {
+        }
+    }
+}
