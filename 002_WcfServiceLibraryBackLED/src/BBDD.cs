@@ -58,6 +58,7 @@ namespace WcfServiceLibraryBackLED
         static string tbUsers = "tbUsers";
         static string tbEventos = "tbEventos";
         static string tbAplicaciones = "tbAplicaciones";
+        static string tbRespuesta = "tbRespuesta";
 
         #endregion
 
@@ -309,6 +310,33 @@ namespace WcfServiceLibraryBackLED
         #endregion
 
         #region Funciones publicas
+
+        /// <summary>
+        /// One student response, stamped with local time; the response is stored as its number.
+        /// </summary>
+        public void InsertRespuesta(ServiceHey.Response valor, string asignatura, bool examMode, string estudiante, string colegio)
+        {
+            SQLiteConnection connection = new SQLiteConnection(BBDDConectionString);
+            connection.Open();
+            try
+            {
+                string query = "insert into " + tbRespuesta + " (valor, asignatura, examMode, estudiante, colegio, fecha) values (@valor, @asignatura, @examMode, @estudiante, @colegio, @fecha)";
+                using (var command = new SQLiteCommand(query, connection))
+                {
+                    command.Parameters.AddWithValue("@valor", (int)valor);
+                    command.Parameters.AddWithValue("@asignatura", asignatura);
+                    command.Parameters.AddWithValue("@examMode", examMode);
+                    command.Parameters.AddWithValue("@estudiante", estudiante);
+                    command.Parameters.AddWithValue("@colegio", colegio);
+                    command.Parameters.AddWithValue("@fecha", DateTime.Now);
+                    ExecuteQuery(command);
+                }
+            }
+            finally
+            {
+                connection.Close();
+            }
+        }
 
         public void RegisterInitApp()
         {

@@ -160,6 +160,7 @@ namespace WcfServiceLibraryBackLED
         public ServiceHey()
         {
             posicion = DeviceInfo.getInitialPositionHey();
+            BBDD.Instance.setConnectionString(Path.Combine(carpetaBBDD, "heybbdd.sqlite"));
             Conectar();
         }
 
@@ -307,31 +308,22 @@ namespace WcfServiceLibraryBackLED
                 estado = State.Playing;
             }
             State alerta = esTexto ? State.Playing : State.None;
-            Thread hilo = new Thread(() =>
+            EnSegundoPlano(() =>
             {
-                try
-                {
-                    for (int vuelta = 0; vueltas <= 0 || vuelta < vueltas; vuelta++)
-                        foreach (Bitmap frame in pasada())
+                for (int vuelta = 0; vueltas <= 0 || vuelta < vueltas; vuelta++)
+                    foreach (Bitmap frame in pasada())
+                    {
+                        enMarcha.WaitOne();
+                        lock (animacion)
                         {
-                            enMarcha.WaitOne();
-                            lock (animacion)
-                            {
-                                if (propia != generacion) return;
-                                Mostrar(frame, alerta);
-                            }
-                            Thread.Sleep(espera);
+                            if (propia != generacion) return;
+                            Mostrar(frame, alerta);
                         }
-                    lock (animacion)
-                        if (propia == generacion) Detener();
-                }
-                catch (Exception ex)
-                {
-                    Console.WriteLine(ex.Message);
-                }
+                        Thread.Sleep(espera);
+                    }
+                lock (animacion)
+                    if (propia == generacion) Detener();
             });
-            hilo.IsBackground = true;
-            hilo.Start();
         }
 
         State Pausar()

@@ -4,8 +4,6 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
-using System.ServiceModel;
-using System.ServiceModel.Web;
 using WcfServiceLibraryBackLED;
 using Xunit;
 using State = WcfServiceLibraryBackLED.ServiceHey.State;
@@ -15,7 +13,7 @@ namespace WcfServiceLibraryBackLED.Tests
     public class ServiceHeyTests
     {
         const string HI = "......../#...#.#./#...#.../#...#.#./#####.#./#...#.#./#...#.#./#...#.#.";
-        const string DIAGONAL = "#......./.#....../..#...../...#..../....#.../.....#../......#./.......#";
+        internal const string DIAGONAL = "#......./.#....../..#...../...#..../....#.../.....#../......#./.......#";
         const string VACIO = "......../......../......../......../......../......../......../........";
 
         [Fact]
@@ -210,30 +208,17 @@ namespace WcfServiceLibraryBackLED.Tests
         public void The_HTTP_host_answers_GETs_with_CORS_headers_and_shows_the_frames()
         {
             using (Panel panel = new Panel())
+            using (HttpClient cliente = new HttpClient())
             {
-                string direccion = "http://127.0.0.1:" + (18700 + new Random().Next(1000)) + "/";
-                WebServiceHost host = new WebServiceHost(panel.Servicio, new Uri(direccion));
-                host.AddServiceEndpoint(typeof(IServiceHey), new WebHttpBinding(), "")
-                    .EndpointBehaviors.Add(new CustomHeaderEndpointBehavior(CustomHeaderEndpointBehavior.CorsHeaders));
-                host.Open();
-                try
-                {
-                    using (HttpClient cliente = new HttpClient())
-                    {
-                        HttpResponseMessage respuesta = cliente.GetAsync(direccion + "CargarTexto?texto=Hi&color=red&vueltas=1&velocidad=100").Result;
-                        Assert.Contains("Playing", respuesta.Content.ReadAsStringAsync().Result);
-                        Assert.Equal("*", respuesta.Headers.GetValues("Access-Control-Allow-Origin").Single());
-                        Assert.Equal(HI, Panel.Filas(panel.Siguiente().frame));
-                        panel.Hasta(State.finished);
+                string direccion = panel.Hospedar();
+                HttpResponseMessage respuesta = cliente.GetAsync(direccion + "CargarTexto?texto=Hi&color=red&vueltas=1&velocidad=100").Result;
+                Assert.Contains("Playing", respuesta.Content.ReadAsStringAsync().Result);
+                Assert.Equal("*", respuesta.Headers.GetValues("Access-Control-Allow-Origin").Single());
+                Assert.Equal(HI, Panel.Filas(panel.Siguiente().frame));
+                panel.Hasta(State.finished);
 
-                        cliente.GetAsync(direccion + "VaciarBackLED").Wait();
-                        Assert.Equal(VACIO, Panel.Filas(panel.Siguiente().frame));
-                    }
-                }
-                finally
-                {
-                    host.Close();
-                }
+                cliente.GetAsync(direccion + "VaciarBackLED").Wait();
+                Assert.Equal(VACIO, Panel.Filas(panel.Siguiente().frame));
             }
         }
     }
