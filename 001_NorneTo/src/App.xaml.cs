@@ -16,8 +16,8 @@ namespace NorneTo
         private static string ClientId = "YOUR_CLIENT_ID";
 
         //Note: Tokens service is global for the app and may be used and shared by multiple modules 
-        private static PublicClientApplication _clientApp =
-            new PublicClientApplication(ClientId, "https://login.microsoftonline.com/common", TokenCacheHelper.GetUserCache());
+        private static PublicClientApplication _clientApp = TokenCacheHelper.GetUserCache((PublicClientApplication)
+            PublicClientApplicationBuilder.Create(ClientId).WithAuthority("https://login.microsoftonline.com/common").Build());
 
         /// <summary>
         /// StartupUri is set in code before base.OnStartup, which opens MainWindow from it.

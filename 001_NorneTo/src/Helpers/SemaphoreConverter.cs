@@ -1,7 +1,7 @@
 using System;
 using System.Globalization;
 using System.Windows.Data;
-using WcfServiceLibraryBackLED.ServiceHey;
+using static WcfServiceLibraryBackLED.ServiceHey;
 
 namespace NorneTo.Helpers
 {

@@ -2,7 +2,7 @@ using NorneTo.Model;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using WcfServiceLibraryBackLED.ServiceHey;
+using static WcfServiceLibraryBackLED.ServiceHey;
 
 namespace NorneTo.Helpers
 {

@@ -1,5 +1,5 @@
 using NorneTo.Helpers;
-using WcfBackLED;
+using WcfServiceLibraryBackLED;
 using System.Windows;
 using System.Data.SQLite;
 using System.Windows.Controls.Primitives;

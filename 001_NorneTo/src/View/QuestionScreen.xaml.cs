@@ -1,6 +1,6 @@
 using System.Threading;
 using System.Windows;
-using WcfServiceLibraryBackLED.ServiceHey;
+using static WcfServiceLibraryBackLED.ServiceHey;
 
 namespace NorneTo.View
 {

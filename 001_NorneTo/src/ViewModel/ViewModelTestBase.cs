@@ -10,7 +10,7 @@ using NorneTo.Model;
 using WcfServiceLibraryBackLED;
 using System.Threading;
 using System.Text.RegularExpressions;
-using NorneTo.View.Pages;
+using NorneTo.View;
 using NorneTo.Properties;
 
 namespace NorneTo.ViewModel
