@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Threading;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace WcfServiceLibraryBackLED.Tests
@@ -70,13 +71,13 @@ namespace WcfServiceLibraryBackLED.Tests
         }
 
         [Fact]
-        public void SaveStudentResponse_over_HTTP_stores_one_row()
+        public async Task SaveStudentResponse_over_HTTP_stores_one_row()
         {
             using (Panel panel = new Panel())
             using (HttpClient cliente = new HttpClient())
             {
                 string direccion = panel.Hospedar();
-                HttpResponseMessage respuesta = cliente.GetAsync(direccion + "SaveStudentResponse?type=AppDetected&response=Letter_b&subject=0&examMode=true&student=Ana&school=Norne").Result;
+                HttpResponseMessage respuesta = await cliente.GetAsync(direccion + "SaveStudentResponse?type=AppDetected&response=Letter_b&subject=0&examMode=true&student=Ana&school=Norne");
                 Assert.True(respuesta.IsSuccessStatusCode);
 
                 Assert.Equal(new[] { "2|0|True|Ana|Norne" }, Panel.Consultar("select valor, asignatura, examMode, estudiante, colegio from tbRespuesta where estudiante = 'Ana'"));

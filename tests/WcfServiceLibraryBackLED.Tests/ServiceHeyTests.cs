@@ -4,6 +4,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
+using System.Threading.Tasks;
 using WcfServiceLibraryBackLED;
 using Xunit;
 using State = WcfServiceLibraryBackLED.ServiceHey.State;
@@ -205,19 +206,19 @@ namespace WcfServiceLibraryBackLED.Tests
         }
 
         [Fact]
-        public void The_HTTP_host_answers_GETs_with_CORS_headers_and_shows_the_frames()
+        public async Task The_HTTP_host_answers_GETs_with_CORS_headers_and_shows_the_frames()
         {
             using (Panel panel = new Panel())
             using (HttpClient cliente = new HttpClient())
             {
                 string direccion = panel.Hospedar();
-                HttpResponseMessage respuesta = cliente.GetAsync(direccion + "CargarTexto?texto=Hi&color=red&vueltas=1&velocidad=100").Result;
-                Assert.Contains("Playing", respuesta.Content.ReadAsStringAsync().Result);
+                HttpResponseMessage respuesta = await cliente.GetAsync(direccion + "CargarTexto?texto=Hi&color=red&vueltas=1&velocidad=100");
+                Assert.Contains("Playing", await respuesta.Content.ReadAsStringAsync());
                 Assert.Equal("*", respuesta.Headers.GetValues("Access-Control-Allow-Origin").Single());
                 Assert.Equal(HI, Panel.Filas(panel.Siguiente().frame));
                 panel.Hasta(State.finished);
 
-                cliente.GetAsync(direccion + "VaciarBackLED").Wait();
+                await cliente.GetAsync(direccion + "VaciarBackLED");
                 Assert.Equal(VACIO, Panel.Filas(panel.Siguiente().frame));
             }
         }
