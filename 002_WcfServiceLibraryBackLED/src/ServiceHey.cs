@@ -440,7 +440,14 @@ namespace WcfServiceLibraryBackLED
             }
             catch (Exception)
             {
-                return ColorTranslator.FromHtml("#" + color);
+                try
+                {
+                    return ColorTranslator.FromHtml("#" + color);
+                }
+                catch (Exception)
+                {
+                    return ColorTranslator.FromHtml(COLOR_DEFECTO);
+                }
             }
         }
 

@@ -17,16 +17,19 @@ namespace WcfServiceLibraryBackLED.Tests
         internal const string DIAGONAL = "#......./.#....../..#...../...#..../....#.../.....#../......#./.......#";
         const string VACIO = "......../......../......../......../......../......../......../........";
 
-        [Fact]
-        public void CargarTexto_scrolls_the_text_through_and_ends_finished()
+        [Theory]
+        [InlineData("red", 0xFF0000)]
+        // A colour that can't be read is the default white.
+        [InlineData("zz", 0xFFFFFF)]
+        public void CargarTexto_scrolls_the_text_through_and_ends_finished(string color, int rgb)
         {
             using (Panel panel = new Panel())
             {
-                Assert.Equal(State.Playing, panel.Servicio.CargarTexto("Hi", "red", 1, false, false, 100));
+                Assert.Equal(State.Playing, panel.Servicio.CargarTexto("Hi", color, 1, false, false, 100));
                 List<BackLEDEventArgs> frames = panel.Hasta(State.finished);
 
                 Assert.Equal(HI, Panel.Filas(frames[0].frame));
-                Assert.Equal(Color.Red.ToArgb(), frames[0].frame.GetPixel(0, 1).ToArgb());
+                Assert.Equal(Color.FromArgb(255, Color.FromArgb(rgb)).ToArgb(), frames[0].frame.GetPixel(0, 1).ToArgb());
                 // "Hi" is 7 columns wide and scrolls out of the 8 columns: 8 steps.
                 Assert.Equal(8, frames.Count(f => f.stateMarquesina == State.Playing));
                 Assert.Equal(VACIO, Panel.Filas(frames.Last().frame));
