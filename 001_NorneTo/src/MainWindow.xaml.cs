@@ -28,6 +28,10 @@ namespace NorneTo
             LoadDictionaries();
             var bbdd = BBDD.Instance;
             servicio = new ServiceHey();
+            // The panel turned as the settings page left it, and the detectors it switched on.
+            servicio.ChangePositionHey(Properties.Settings.Default.posicionGirada);
+            if (Properties.Settings.Default.DetectarApp) servicio.ModoDetectarApp(true);
+            if (Properties.Settings.Default.DetectarWeb) servicio.ModoBrowser(true);
 
             InitializeComponent();
             FlowDirection = Properties.Settings.Default.RTL ? FlowDirection.RightToLeft : FlowDirection.LeftToRight;
@@ -44,11 +48,19 @@ namespace NorneTo
         /// <summary>
         /// The language and style that the settings name, with the relative addresses that the
         /// language and settings pages look for when they swap them. A language with no file of
-        /// its own is shown in English.
+        /// its own is shown in English. On the first start, the computer's language is saved.
         /// </summary>
         private void LoadDictionaries()
         {
             string language = Properties.Settings.Default.Language;
+            if (language == "")
+            {
+                language = LanguageHelper.GetLanguageByCultureInfo();
+                Properties.Settings.Default.Language = language;
+                // Arabic reads right to left, as the language page sets it.
+                if (language == ".ar") Properties.Settings.Default.RTL = true;
+                Properties.Settings.Default.Save();
+            }
             ResourceDictionary strings = new ResourceDictionary();
             try
             {
