@@ -292,8 +292,8 @@ namespace WcfServiceLibraryBackLED
         }
 
         /// <summary>
-        /// Callers here ignore the returned task. The check only sees a failure already recorded
-        /// when the task is returned, and it only writes the SQL text to the console.
+        /// The command runs before the task is returned. A failure writes the SQL text to the
+        /// console and is thrown on to the caller.
         /// </summary>
         private static Task<int> ExecuteQuery(SQLiteCommand command)
         {
@@ -303,6 +303,7 @@ namespace WcfServiceLibraryBackLED
             if (task.Exception != null)
             {
                 Console.WriteLine(command.CommandText);
+                task.GetAwaiter().GetResult();
             }
             return task;
         }

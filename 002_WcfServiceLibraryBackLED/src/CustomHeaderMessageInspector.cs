@@ -25,6 +25,7 @@ namespace WcfServiceLibraryBackLED
         {
             // for response, add headers to the response headers
             HttpResponseMessageProperty rmp = reply.Properties["httpResponse"] as HttpResponseMessageProperty;
+            if (rmp == null) return;
             foreach (var item in requiredHeaders)
             {
                 // Add appends, so a header already on the response gets a second value.

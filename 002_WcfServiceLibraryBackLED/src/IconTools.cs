@@ -62,10 +62,10 @@ namespace WcfServiceLibraryBackLED
             Synchronize = 0x00100000
         }
 
-        [DllImport("kernel32.dll")]
+        [DllImport("kernel32.dll", SetLastError = true)]
         private static extern bool QueryFullProcessImageName([In] IntPtr hprocess, [In] int dwFlags, [Out] System.Text.StringBuilder lpExeName, out int size);
 
-        [DllImport("kernel32.dll")]
+        [DllImport("kernel32.dll", SetLastError = true)]
         private static extern IntPtr OpenProcess(ProcessAccessFlags dwDesiredAccess, [MarshalAs(UnmanagedType.Bool)] bool bInheritHandle, int dwProcessId);
 
         [DllImport("kernel32.dll", SetLastError = true)]
@@ -98,10 +98,11 @@ namespace WcfServiceLibraryBackLED
                 int maxSizeIcon = Abecedario.SIZE_LED;
                 if (icon.Height != maxSizeIcon)
                 {
-                    Bitmap imageAux = icon.ToBitmap().CopyToSquareCanvas(Color.Transparent);
-                    imageAux = (Bitmap)imageAux.GetThumbnailImage(maxSizeIcon, maxSizeIcon, null, IntPtr.Zero);
-                    bitmap = imageAux;
+                    using (Bitmap iconBitmap = icon.ToBitmap())
+                    using (Bitmap imageAux = iconBitmap.CopyToSquareCanvas(Color.Transparent))
+                        bitmap = (Bitmap)imageAux.GetThumbnailImage(maxSizeIcon, maxSizeIcon, null, IntPtr.Zero);
                 } else bitmap = icon.ToBitmap();
+                icon.Dispose();
                 NativeMethods.DestroyIcon(shfi.hIcon);
             }
             return bitmap;
@@ -196,7 +197,7 @@ namespace WcfServiceLibraryBackLED
         private static Bitmap GetIconFromManifestPath(string dir)
         {
             // The Windows 10 foundation namespace is tried first, then the 2010 one. If neither
-            // has Properties/Logo, the second lookup throws out of the method.
+            // has Properties/Logo, null is returned.
             XNamespace ns = "http://schemas.microsoft.com/appx/manifest/foundation/windows10";
             string manifest = Path.Combine(dir, "AppxManifest.xml");
             string logoStr = "";
@@ -213,9 +214,10 @@ namespace WcfServiceLibraryBackLED
                     catch (Exception ex)
                     {
                         ns = "http://schemas.microsoft.com/appx/2010/manifest";
-                        logoStr = manifestDoc.Root.Element(XName.Get("Properties", ns.NamespaceName)).Element(XName.Get("Logo", ns.NamespaceName)).Value;
+                        logoStr = manifestDoc.Root.Element(XName.Get("Properties", ns.NamespaceName))?.Element(XName.Get("Logo", ns.NamespaceName))?.Value;
                     }
                 }
+                if (logoStr == null) return null;
 
                 String logo = null;
                 // Example: Logo "Assets\StoreLogo.png" searches dir\Assets and its subfolders for
@@ -225,26 +227,34 @@ namespace WcfServiceLibraryBackLED
                 var sizeWidth = 0;
                 var fileIconMaxSize = "";
                 
-                string[] images = Directory.GetFiles(Path.Combine(dir, Path.GetDirectoryName(logoStr)), "*" + file[0].Substring(file[0].LastIndexOf("\\") + 1) + "*", SearchOption.AllDirectories);
+                string logoDir = Path.Combine(dir, Path.GetDirectoryName(logoStr));
+                string[] images = Directory.Exists(logoDir) ? Directory.GetFiles(logoDir, "*" + file[0].Substring(file[0].LastIndexOf("\\") + 1) + "*", SearchOption.AllDirectories) : new string[0];
                 foreach (string fileIcon in images)
                 {
                     logo = fileIcon;
                     if (File.Exists(logo))
                     {
-                        Bitmap imageIcon = new Bitmap(logo).CopyToSquareCanvas(Color.Transparent);
-                        // Candidates are compared by squared width, which is their longer edge.
-                        // The widest one wins.
-                        if (imageIcon.Width > sizeWidth)
+                        using (Bitmap original = new Bitmap(logo))
+                        using (Bitmap imageIcon = original.CopyToSquareCanvas(Color.Transparent))
                         {
-                            sizeWidth = imageIcon.Width;
-                            fileIconMaxSize = logo;
+                            // Candidates are compared by squared width, which is their longer edge.
+                            // The widest one wins.
+                            if (imageIcon.Width > sizeWidth)
+                            {
+                                sizeWidth = imageIcon.Width;
+                                fileIconMaxSize = logo;
+                            }
                         }
                     }
                 }
 
-                // With no matching files nothing is selected, and this constructor throws.
-                Bitmap image = new Bitmap(fileIconMaxSize).CopyToSquareCanvas(Color.Transparent);
-                return image;
+                // With no matching files nothing is selected, and null is returned.
+                if (fileIconMaxSize == "") return null;
+                using (Bitmap original = new Bitmap(fileIconMaxSize))
+                {
+                    Bitmap image = original.CopyToSquareCanvas(Color.Transparent);
+                    return image;
+                }
             }
             return null;
         }

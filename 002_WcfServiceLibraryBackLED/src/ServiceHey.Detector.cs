@@ -35,11 +35,8 @@ namespace WcfServiceLibraryBackLED
         public void ModoDetectarApp(bool estado)
         {
             int propia = Interlocked.Increment(ref vigiaApps);
-            EnSegundoPlano(() =>
-            {
-                BBDD.Instance.RegisterAppDetectorState(estado);
-                if (estado) Vigilar(() => propia == vigiaApps, false);
-            });
+            EnSegundoPlano(() => BBDD.Instance.RegisterAppDetectorState(estado));
+            if (estado) EnSegundoPlano(() => Vigilar(() => propia == vigiaApps, false));
         }
 
         /// <summary>

@@ -70,6 +70,30 @@ namespace WcfServiceLibraryBackLED.Tests
             }
         }
 
+        /// <summary>
+        /// A package folder with its manifest; logo is the Properties/Logo element, or none.
+        /// </summary>
+        static string Paquete(string logo, params string[] imagenes)
+        {
+            string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            Directory.CreateDirectory(Path.Combine(dir, "Assets"));
+            File.WriteAllText(Path.Combine(dir, "AppxManifest.xml"), "<Package xmlns=\"http://schemas.microsoft.com/appx/manifest/foundation/windows10\"><Properties>" +
+                (logo == null ? "" : "<Logo>" + logo + "</Logo>") + "</Properties></Package>");
+            foreach (string imagen in imagenes) new Bitmap(imagen.Length, 2).Save(Path.Combine(dir, "Assets", imagen));
+            return Path.Combine(dir, "app.exe");
+        }
+
+        [Fact]
+        public void GetModernAppLogo_takes_the_widest_matching_logo_and_else_gives_null()
+        {
+            Bitmap logo = IconTools.GetModernAppLogo(Paquete(@"Assets\StoreLogo.png", "StoreLogo.png", "StoreLogo.scale-200.png", "Other.png"));
+            Assert.Equal(new Size(23, 23), logo.Size);
+
+            Assert.Null(IconTools.GetModernAppLogo(Paquete(null)));
+            Assert.Null(IconTools.GetModernAppLogo(Paquete(@"Assets\StoreLogo.png", "Other.png")));
+            Assert.Null(IconTools.GetModernAppLogo(Paquete("Images/StoreLogo.png")));
+        }
+
         [Fact]
         public async Task SaveStudentResponse_over_HTTP_stores_one_row()
         {
@@ -81,6 +105,18 @@ namespace WcfServiceLibraryBackLED.Tests
                 Assert.True(respuesta.IsSuccessStatusCode);
 
                 Assert.Equal(new[] { "2|0|True|Ana|Norne" }, Panel.Consultar("select valor, asignatura, examMode, estudiante, colegio from tbRespuesta where estudiante = 'Ana'"));
+
+                // A database whose table isn't there (yet): the write fails, and the reply says so.
+                Panel.Consultar("alter table tbRespuesta rename to tbRespuestaAparte");
+                try
+                {
+                    respuesta = await cliente.GetAsync(direccion + "SaveStudentResponse?type=AppDetected&response=Letter_c&subject=0&examMode=true&student=Eva&school=Norne");
+                    Assert.False(respuesta.IsSuccessStatusCode);
+                }
+                finally
+                {
+                    Panel.Consultar("alter table tbRespuestaAparte rename to tbRespuesta");
+                }
             }
         }
     }
