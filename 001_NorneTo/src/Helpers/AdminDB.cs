@@ -6,7 +6,7 @@ namespace NorneTo.Helpers
 {
     class AdminDB
     {
-        private string CadenaDeConexion = serv + db + usuario + pwd + "SslMode=none;persistsecurityinfo=True;port=3306;Charset=utf8";
+        private string CadenaDeConexion = serv + db + usuario + pwd + "SslMode=Required;persistsecurityinfo=True;port=3306;Charset=utf8";
 
         public AdminDB()
         {
@@ -27,6 +27,7 @@ namespace NorneTo.Helpers
             try
             {
 
+                Conex?.Close();
                 Conex = new MySqlConnection(CadenaDeConexion);
                 Conex.Open();
                 return this.login(_nick, _password);               
@@ -67,7 +68,7 @@ namespace NorneTo.Helpers
             }
             catch (Exception ex)
             {
-                return false;
+                throw;
             }
         }
 

@@ -79,10 +79,13 @@ namespace NorneTo.Helpers
 
                 // Se crean las tablas en la base de datos
                 CreateTablesForBBDD();
+                Updater_FromV0_ToV3();
 
                 // Registramos en la BD la versión en la que se creó la base de datos.
                 RegisterNewVersion(Properties.Settings.Default.Version, Properties.Settings.Default.VersionInt);
             }
+            else if (IsNewVersion(Properties.Settings.Default.VersionInt))
+                UpdateBBDD();
 
             // Cargamos la configuración de aplicaciones por defecto en la primera inicialización
             if (!Properties.Settings.Default.FirstInitCompleted)
@@ -265,17 +268,22 @@ namespace NorneTo.Helpers
         /// </summary>
         public void UpdateBBDD()
         {
-            int v = GetLastVersionInt();
+            // Desde la versión siguiente a la última aplicada
+            int v = GetLastVersionInt() + 1;
             while(v <= Properties.Settings.Default.VersionInt)
             {
                 switch (v)
                 {
+                    case 3:
+                        Updater_FromV0_ToV3();
+                        break;
                     case 9:
                         Updater_FromV0_ToV8();
                         break;
                 }
                 v++;
             }
+            RegisterNewVersion(Properties.Settings.Default.Version, Properties.Settings.Default.VersionInt);
         }
 
         /// <summary>
@@ -464,16 +472,18 @@ namespace NorneTo.Helpers
                 con.Open();
                 string commandText = "update " + tbAplicaciones + " set titleApp = @titleApp, imageName = @image, exact = @exact, themeSound = @themeSound, comment = @comment, type = @type where processName = @processName";
 
-                SQLiteCommand command = new SQLiteCommand(commandText, con);
-                command.Parameters.AddWithValue("@titleApp", titleApp);
-                command.Parameters.AddWithValue("@image", image);
-                command.Parameters.AddWithValue("@exact", exact);
-                command.Parameters.AddWithValue("@themeSound", themeSound);
-                command.Parameters.AddWithValue("@comment", comment);
-                command.Parameters.AddWithValue("@type", type);
-                command.Parameters.AddWithValue("@processName", processName);
+                using (SQLiteCommand command = new SQLiteCommand(commandText, con))
+                {
+                    command.Parameters.AddWithValue("@titleApp", titleApp);
+                    command.Parameters.AddWithValue("@image", image);
+                    command.Parameters.AddWithValue("@exact", exact);
+                    command.Parameters.AddWithValue("@themeSound", themeSound);
+                    command.Parameters.AddWithValue("@comment", comment);
+                    command.Parameters.AddWithValue("@type", type);
+                    command.Parameters.AddWithValue("@processName", processName);
 
-                ExecuteQuery(command);
+                    ExecuteQuery(command);
+                }
             }
         }
 
@@ -1063,10 +1073,12 @@ namespace NorneTo.Helpers
                 con.Open();
                 string commandText = "update " + tbUsers + " set email = @email";
 
-                SQLiteCommand command = new SQLiteCommand(commandText, con);
-                command.Parameters.AddWithValue("@email", email);
+                using (SQLiteCommand command = new SQLiteCommand(commandText, con))
+                {
+                    command.Parameters.AddWithValue("@email", email);
 
-                command.ExecuteNonQuery();
+                    command.ExecuteNonQuery();
+                }
             }
         }
 
@@ -1085,10 +1097,12 @@ namespace NorneTo.Helpers
                     con.Open();
                     string commandText = "update " + tbUsers + " set password = @newPassword";
 
-                    SQLiteCommand command = new SQLiteCommand(commandText, con);
-                    command.Parameters.AddWithValue("@newPassword", cipherPassword(newPassword));
+                    using (SQLiteCommand command = new SQLiteCommand(commandText, con))
+                    {
+                        command.Parameters.AddWithValue("@newPassword", cipherPassword(newPassword));
 
-                    command.ExecuteNonQuery();
+                        command.ExecuteNonQuery();
+                    }
                 }
                 return true;
             }

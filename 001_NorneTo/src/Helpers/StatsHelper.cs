@@ -142,7 +142,7 @@ namespace NorneTo.Helpers
                         else
                         {
                             //o actualizamos los datos
-                            var old2 = statsEventsResume.Where(d => d.info == item.info || d.processName == item.processName).FirstOrDefault();
+                            var old2 = statsEventsResume.Where(d => d.processName == item.processName).FirstOrDefault();
                             // A later event for a known process adds its time to the existing row
                             // and overwrites that row's last access and name. dateLastAccess
                             // therefore ends as that of the last matching event in list order.

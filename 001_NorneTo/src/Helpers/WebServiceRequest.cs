@@ -18,22 +18,23 @@ namespace NorneTo.Helpers
         {
             bool validate = false;
             int IDPerson = -1;
-            string Url = "http://203.0.113.10/PHPHeyWebService/Api.php?apicall=login";
+            string Url = "https://203.0.113.10/PHPHeyWebService/Api.php?apicall=login";
             string Data;
             Data = "username=" + WebUtility.UrlEncode(_username); ;
             Data = Data + "&password=" + WebUtility.UrlEncode(_password);
-            var request = (HttpWebRequest)WebRequest.Create(Url);
-            request.Method = "POST";
-            request.ContentType = "application/x-www-form-urlencoded";
-            request.Accept = "Accept=text/html,application/xhtml+xml,application/xml;q=0.9,*/*;q=0.8";
-            byte[] PostBuffer = Encoding.ASCII.GetBytes(Data);
-            request.ContentLength = PostBuffer.Length;
-            Stream PostData = request.GetRequestStream();
-            await PostData.WriteAsync(PostBuffer, 0, PostBuffer.Length);
-            PostData.Close();
 
             try
             {
+                var request = (HttpWebRequest)WebRequest.Create(Url);
+                request.Method = "POST";
+                request.ContentType = "application/x-www-form-urlencoded";
+                request.Accept = "Accept=text/html,application/xhtml+xml,application/xml;q=0.9,*/*;q=0.8";
+                byte[] PostBuffer = Encoding.ASCII.GetBytes(Data);
+                request.ContentLength = PostBuffer.Length;
+                Stream PostData = request.GetRequestStream();
+                await PostData.WriteAsync(PostBuffer, 0, PostBuffer.Length);
+                PostData.Close();
+
                 var response = await request.GetResponseAsync();
 
                 using (var reader = new StreamReader(response.GetResponseStream()))
@@ -56,7 +57,6 @@ namespace NorneTo.Helpers
         {
             try
             {
-                var client = new HttpClient();
                 var values = new Dictionary<string, string>()
                     {
                         { "username", _username },
@@ -65,8 +65,12 @@ namespace NorneTo.Helpers
 
                 var content = new FormUrlEncodedContent(values);
 
-                var response = await client.PostAsync("http://203.0.113.10/PHPHeyWebService/Api.php?apicall=login", content);
-                var responseString = await response.Content.ReadAsStringAsync();
+                string responseString;
+                using (var client = new HttpClient())
+                {
+                    var response = await client.PostAsync("https://203.0.113.10/PHPHeyWebService/Api.php?apicall=login", content);
+                    responseString = await response.Content.ReadAsStringAsync();
+                }
 
                 var data = JObject.Parse(responseString);
 
@@ -96,11 +100,11 @@ namespace NorneTo.Helpers
                 }
 
                 SignalRManager.Instance.loginHey(validate1);
-                crearFicheroLogin(_username, IDPerson1);
+                if (validate1) crearFicheroLogin(_username, IDPerson1);
             }
             catch (Exception)
             {
-
+                SignalRManager.Instance.loginHey(false);
             }
         }
 

@@ -101,11 +101,10 @@ namespace NorneTo.View
                 // English is saved as ".en-US" so the Contains checks above recognise it next
                 // time.
                 if (lang.Equals("")) lang = ".en-US"; //default
-                // RTL is only ever switched on here, never back off.
-                if (lang.Equals(".ar"))
-                    Settings.Default.RTL = true; //arabe es RTL - Por defecto todo está en LTR - así que por si acaso
+                Settings.Default.RTL = lang.Equals(".ar"); //arabe es RTL - Por defecto todo está en LTR
                 Settings.Default.Language = lang;
                 Settings.Default.Save();
+                ActualLanguage = lang;
             }
         }
     }

@@ -34,7 +34,7 @@ namespace NorneTo.View
             lb_timer.Visibility = Visibility.Visible;
             // Counts down on a worker thread so the UI keeps redrawing; Invoke is synchronous, so
             // each label gets the current i. It shows 5 to 1 a second apart, then closes about 5 s
-            // after OK.
+            // after OK, unless the dialog was closed before.
             Thread thr = new Thread(new ThreadStart(() =>
             {
                 for (int i = 5;i>0;i--)
@@ -42,7 +42,7 @@ namespace NorneTo.View
                     this.Dispatcher.Invoke(() => { this.lb_timer.Content = i; });
                     Thread.Sleep(1000);
                 }
-                this.Dispatcher.Invoke(() => { this.DialogResult = true; });
+                this.Dispatcher.Invoke(() => { if (this.IsVisible) this.DialogResult = true; });
             }));
             thr.Start();
         }

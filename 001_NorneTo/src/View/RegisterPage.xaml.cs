@@ -133,9 +133,9 @@ namespace NorneTo.View
                 // cb_edad holds ints, so the item's text always parses back.
                 Properties.Settings.Default.Age = int.Parse(cb_edad.SelectedItem.ToString());
                 // Country keeps the displayed name; isoCountry keeps the lowercase code used as
-                // the key.
+                // the key. Both are empty when no country is chosen.
                 Properties.Settings.Default.Country = cb_paises.Text;
-                Properties.Settings.Default.isoCountry = cb_paises.SelectedValue.ToString();
+                Properties.Settings.Default.isoCountry = Convert.ToString(cb_paises.SelectedValue);
                 Properties.Settings.Default.Town = tb_poblacion.Text;
                 Properties.Settings.Default.Institution = tb_institucion.Text;
                 Properties.Settings.Default.Grade = tb_grado.Text;
@@ -143,9 +143,11 @@ namespace NorneTo.View
                 Properties.Settings.Default.RegistroGuardado = true;
                 Properties.Settings.Default.CodigoPersonalizacion = tb_code.Text;
 
-                // The online registration runs off the UI thread. RegistroEnviado is set only when
-                // it returns true, and that thread saves again. The save below stores the local
-                // profile without waiting.
+                // The local profile is saved first. The online registration then runs off the UI
+                // thread; RegistroEnviado is set only when it returns true, and that thread saves
+                // again.
+                Properties.Settings.Default.Save();
+
                 System.Threading.Tasks.Task.Run(() =>
                 {
                     if (BBDDOnline.Instance.RegisterUserOnline())
@@ -155,8 +157,6 @@ namespace NorneTo.View
 
                     Properties.Settings.Default.Save();
                 });
-
-                Properties.Settings.Default.Save();
             }
 
         }

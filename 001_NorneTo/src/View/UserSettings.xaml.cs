@@ -20,6 +20,9 @@ namespace NorneTo.View
         /// </summary>
         private bool detectarApp = false;
         private bool detectarWeb = false;
+        // One click's thread at a time reads and flips a flag, so a quick second click sees the
+        // state that the first one left.
+        private readonly object cambioDetector = new object();
         public UserSettings()
         {
             InitializeComponent();
@@ -170,32 +173,35 @@ namespace NorneTo.View
             // service is switched, then the state is recorded in BBDD, then the setting is saved.
             Thread _t1 = new Thread(delegate ()
             {
-                if (detectarApp)
-                {                    
-                    MainWindow.servicio.ModoDetectarApp(false);
-                    detectarApp = false;
-                    BBDD.Instance.RegisterAppDetectorState(false);
-                    this.Dispatcher.Invoke(() =>
-                    {
-                        bt_DetectarApp.Tag = "Off";
-                          
-                    });
-                }
-                else
+                lock (cambioDetector)
                 {
-                    MainWindow.servicio.ModoDetectarApp(true);
-                    detectarApp = true;
-                    BBDD.Instance.RegisterAppDetectorState(true);
-                    this.Dispatcher.Invoke(() =>
+                    if (detectarApp)
+                    {                    
+                        MainWindow.servicio.ModoDetectarApp(false);
+                        detectarApp = false;
+                        BBDD.Instance.RegisterAppDetectorState(false);
+                        this.Dispatcher.Invoke(() =>
+                        {
+                            bt_DetectarApp.Tag = "Off";
+                          
+                        });
+                    }
+                    else
                     {
-                        bt_DetectarApp.Tag = "On";
-                    });
-                }
+                        MainWindow.servicio.ModoDetectarApp(true);
+                        detectarApp = true;
+                        BBDD.Instance.RegisterAppDetectorState(true);
+                        this.Dispatcher.Invoke(() =>
+                        {
+                            bt_DetectarApp.Tag = "On";
+                        });
+                    }
                 
-                // Saved after the switch so the next LoadSettings restores and re-sends this
-                // state.
-                NorneTo.Properties.Settings.Default.DetectarApp = detectarApp;
-                NorneTo.Properties.Settings.Default.Save();
+                    // Saved after the switch so the next LoadSettings restores and re-sends this
+                    // state.
+                    NorneTo.Properties.Settings.Default.DetectarApp = detectarApp;
+                    NorneTo.Properties.Settings.Default.Save();
+                }
             });
             _t1.Start();
             
@@ -208,29 +214,32 @@ namespace NorneTo.View
         {
             Thread _t1 = new Thread(delegate () 
             {
-                if (detectarWeb)
-                {                   
-                    MainWindow.servicio.ModoBrowser(false);
-                    detectarWeb = false;
-                    BBDD.Instance.RegisterWebDetectorState(false);
-                    this.Dispatcher.Invoke(() =>
-                    {
-                        bt_DetectarWeb.Tag = "Off";
-                    });
-                }
-                else
+                lock (cambioDetector)
                 {
-                    MainWindow.servicio.ModoBrowser(true);
-                    detectarWeb = true;
-                    BBDD.Instance.RegisterWebDetectorState(true);
-                    this.Dispatcher.Invoke(() =>
+                    if (detectarWeb)
+                    {                   
+                        MainWindow.servicio.ModoBrowser(false);
+                        detectarWeb = false;
+                        BBDD.Instance.RegisterWebDetectorState(false);
+                        this.Dispatcher.Invoke(() =>
+                        {
+                            bt_DetectarWeb.Tag = "Off";
+                        });
+                    }
+                    else
                     {
-                        bt_DetectarWeb.Tag = "On";
-                    });
-                }
+                        MainWindow.servicio.ModoBrowser(true);
+                        detectarWeb = true;
+                        BBDD.Instance.RegisterWebDetectorState(true);
+                        this.Dispatcher.Invoke(() =>
+                        {
+                            bt_DetectarWeb.Tag = "On";
+                        });
+                    }
                 
-                NorneTo.Properties.Settings.Default.DetectarWeb = detectarWeb;
-                NorneTo.Properties.Settings.Default.Save();
+                    NorneTo.Properties.Settings.Default.DetectarWeb = detectarWeb;
+                    NorneTo.Properties.Settings.Default.Save();
+                }
             });
             _t1.Start();
             

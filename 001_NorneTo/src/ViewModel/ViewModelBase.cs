@@ -30,10 +30,9 @@ namespace NorneTo.ViewModel
         /// <param name="result">bool result</param>
         public virtual void CloseWindow(bool? result = true)
         {
-            // The flag is flipped rather than assigned, so every call changes it and notifies;
-            // null becomes true first. Background priority queues this on the UI thread after
-            // pending work.
-            Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, new Action(() => { CloseWindowFlag = CloseWindowFlag == null ? true : !CloseWindowFlag; }));
+            // The flag takes the result, and the setter notifies on every call. Background
+            // priority queues this on the UI thread after pending work.
+            Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, new Action(() => { CloseWindowFlag = result; }));
         }
     }
 }

@@ -34,6 +34,8 @@ namespace NorneTo.ViewModel
             }
         }
         RelayCommand _selectedOptionCommand;
+        // Counts the loads, so that only the last one started replaces the view.
+        int cargas;
         public RelayCommand ClickCommand { get => _selectedOptionCommand; set => _selectedOptionCommand = value; }
         public ViewModelStatsEvents()
         {
@@ -85,8 +87,9 @@ namespace NorneTo.ViewModel
         /// </summary>
         public void LoadStatsFromInterval(DateTime fechaInicio = new DateTime())
         {
-            // The query runs on a worker thread, and the view is replaced only once the list is
-            // ready.
+            // The query runs on a worker thread, and the view is replaced on the UI thread once the
+            // list is ready.
+            int carga = ++cargas;
             Task.Run(() =>
             {
                 List<StatsAppUse> list = new List<StatsAppUse>();
@@ -98,7 +101,10 @@ namespace NorneTo.ViewModel
 
                 // A fresh collection gets a new default view, so the setter's inequality check
                 // passes and the change is raised on every load.
-                EventosAplicacion = CollectionViewSource.GetDefaultView(observable);
+                Application.Current.Dispatcher.Invoke(() =>
+                {
+                    if (carga == cargas) EventosAplicacion = CollectionViewSource.GetDefaultView(observable);
+                });
 
             });
         }

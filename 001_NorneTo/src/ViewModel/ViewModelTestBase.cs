@@ -130,15 +130,15 @@ namespace NorneTo.ViewModel
                         // otherwise draw the hand again.
                         _pedirVez = false;
 
+                        // Also reached when IrBano or MasDespacio clear the hand, so the teacher
+                        // is told the hand is down, before the repaint. PedirVezMethod sends the
+                        // state again after every toggle.
+                        SignalRManager.Instance.sendNotificationToTeacher(1, _pedirVez);
+
                         // Called for its side effects as well as its path. With a key selected, it
                         // sends that key to the teacher while a question is running, logs it and
                         // starts its own image thread.
                         path = GetPathToRepaintTeclaPulsada(TeclaPulsada);
-
-                        // Also reached when IrBano or MasDespacio clear the hand, so the teacher
-                        // is told the hand is down. PedirVezMethod sends the state again after
-                        // every toggle.
-                        SignalRManager.Instance.sendNotificationToTeacher(1, _pedirVez);
                     }
 
                     // The path is empty when nothing needs drawing: ProcedureCompleted has no
@@ -154,13 +154,13 @@ namespace NorneTo.ViewModel
                             servicio.CargarImagen(path);
                         }).Start();
                     }
-
-                    RaisePropertyChanged("PedirVez");
                 }
                 catch (Exception ex)
                 {
 
                 }
+                // The flag has changed even when the log or the repaint failed.
+                RaisePropertyChanged("PedirVez");
             } }
         
         /// <summary>
@@ -205,13 +205,12 @@ namespace NorneTo.ViewModel
                             servicio.CargarImagen(path);
                         }).Start();
                     }
-
-                    RaisePropertyChanged("IrBano");
                 }
                 catch (Exception ex)
                 {
 
                 }
+                RaisePropertyChanged("IrBano");
             } }
         /// <summary>
         /// Same toggle rule as PedirVez. Switching on logs procedure_7, shows the slow-down image
@@ -255,13 +254,12 @@ namespace NorneTo.ViewModel
                             servicio.CargarImagen(path);
                         }).Start();
                     }
-
-                    RaisePropertyChanged("MasDespacio");
                 }
                 catch (Exception ex)
                 {
 
                 }
+                RaisePropertyChanged("MasDespacio");
             }
         }
         
@@ -1678,13 +1676,13 @@ namespace NorneTo.ViewModel
 
                 // The path comes from respuesta, but the send, the log and the image thread inside
                 // GetPathToRepaintTeclaPulsada follow the TeclaPulsada property. Every caller here
-                // passes TeclaPulsada, so both agree.
+                // passes TeclaPulsada, and then that method has already logged and drawn it; only
+                // another key is logged and drawn below.
                 string path = GetPathToRepaintTeclaPulsada(respuesta);
 
-                if (respuesta != ServiceHey.Response.Esperando)
+                if (respuesta != ServiceHey.Response.Esperando && !respuesta.Equals(TeclaPulsada))
                 {
-                    // -1 is stored when no question id is attached. GetPathToRepaintTeclaPulsada
-                    // stores the real questionID while a question is running.
+                    // -1 is stored when no question id is attached.
                     int aux = -1;
                     if (!respuesta.Equals(ServiceHey.Response.ProcedureCompleted))
                     {
@@ -1912,6 +1910,7 @@ namespace NorneTo.ViewModel
 
                         thread = new Thread(delegate () {
                             servicio.PararAnimacion();
+                            VaciarBackLEDEDU();
                         });
 
                     }
