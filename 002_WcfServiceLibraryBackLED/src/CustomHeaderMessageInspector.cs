@@ -6,7 +6,8 @@ using System.ServiceModel;
 namespace WcfServiceLibraryBackLED
 {
     /// <summary>
-    /// Adds a fixed set of HTTP headers to every reply. Requests pass through unchanged.
+    /// Adds a fixed set of HTTP headers to every reply that carries HTTP response properties; a
+    /// fault reply without them is sent as it is. Requests pass through unchanged.
     /// </summary>
     public class CustomHeaderMessageInspector : IDispatchMessageInspector
     {
