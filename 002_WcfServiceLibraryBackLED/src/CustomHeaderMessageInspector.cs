@@ -25,7 +25,7 @@ namespace WcfServiceLibraryBackLED
         public void BeforeSendReply(ref Message reply, object correlationState)
         {
             // for response, add headers to the response headers
-            HttpResponseMessageProperty rmp = reply.Properties["httpResponse"] as HttpResponseMessageProperty;
+            HttpResponseMessageProperty rmp = reply.Properties[HttpResponseMessageProperty.Name] as HttpResponseMessageProperty;
             if (rmp == null) return;
             foreach (var item in requiredHeaders)
             {

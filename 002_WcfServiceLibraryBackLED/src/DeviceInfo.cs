@@ -18,8 +18,7 @@ namespace WcfServiceLibraryBackLED
             string s = "";
             try
             {
-                RegistryKey rk;
-                rk = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\OEMInformation");
+                RegistryKey rk = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\OEMInformation");
                 s += rk.GetValue("Model").ToString();
             }
             catch (Exception ex)

@@ -63,7 +63,7 @@ namespace WcfServiceLibraryBackLED
         }
 
         [DllImport("kernel32.dll", SetLastError = true)]
-        private static extern bool QueryFullProcessImageName([In] IntPtr hprocess, [In] int dwFlags, [Out] System.Text.StringBuilder lpExeName, out int size);
+        private static extern bool QueryFullProcessImageName([In] IntPtr hprocess, [In] int dwFlags, [Out] StringBuilder lpExeName, out int size);
 
         [DllImport("kernel32.dll", SetLastError = true)]
         private static extern IntPtr OpenProcess(ProcessAccessFlags dwDesiredAccess, [MarshalAs(UnmanagedType.Bool)] bool bInheritHandle, int dwProcessId);
@@ -121,11 +121,11 @@ namespace WcfServiceLibraryBackLED
             using (Graphics g = Graphics.FromImage(canvas))
             {
                 g.Clear(canvasBackground);
-                int moveValue = (maxEdge - sourceBitmap.Width) / 2;
-                var diffY = (maxEdge - sourceBitmap.Height) / 2;
+                int diffX = (maxEdge - sourceBitmap.Width) / 2;
+                int diffY = (maxEdge - sourceBitmap.Height) / 2;
                 // This overload sizes by the image's resolution, so a source whose DPI differs
                 // from the screen can be drawn larger or smaller than its pixel size.
-                g.DrawImage(sourceBitmap, new System.Drawing.Point(moveValue, diffY));
+                g.DrawImage(sourceBitmap, new System.Drawing.Point(diffX, diffY));
             }
 
             return canvas;
@@ -206,7 +206,6 @@ namespace WcfServiceLibraryBackLED
                 using (var manifestFile = File.OpenRead(manifest))
                 {
                     XDocument manifestDoc = XDocument.Load(manifestFile);
-                    ns = "http://schemas.microsoft.com/appx/manifest/foundation/windows10";
                     try
                     {
                         logoStr = manifestDoc.Root.Element(XName.Get("Properties", ns.NamespaceName)).Element(XName.Get("Logo", ns.NamespaceName)).Value;
@@ -219,7 +218,6 @@ namespace WcfServiceLibraryBackLED
                 }
                 if (logoStr == null) return null;
 
-                String logo = null;
                 // Example: Logo "Assets\StoreLogo.png" searches dir\Assets and its subfolders for
                 // names containing "StoreLogo". This also finds scaled variants such as
                 // StoreLogo.scale-200.png.
@@ -231,10 +229,9 @@ namespace WcfServiceLibraryBackLED
                 string[] images = Directory.Exists(logoDir) ? Directory.GetFiles(logoDir, "*" + file[0].Substring(file[0].LastIndexOf("\\") + 1) + "*", SearchOption.AllDirectories) : new string[0];
                 foreach (string fileIcon in images)
                 {
-                    logo = fileIcon;
-                    if (File.Exists(logo))
+                    if (File.Exists(fileIcon))
                     {
-                        using (Bitmap original = new Bitmap(logo))
+                        using (Bitmap original = new Bitmap(fileIcon))
                         using (Bitmap imageIcon = original.CopyToSquareCanvas(Color.Transparent))
                         {
                             // Candidates are compared by squared width, which is their longer edge.
@@ -242,7 +239,7 @@ namespace WcfServiceLibraryBackLED
                             if (imageIcon.Width > sizeWidth)
                             {
                                 sizeWidth = imageIcon.Width;
-                                fileIconMaxSize = logo;
+                                fileIconMaxSize = fileIcon;
                             }
                         }
                     }
@@ -252,8 +249,7 @@ namespace WcfServiceLibraryBackLED
                 if (fileIconMaxSize == "") return null;
                 using (Bitmap original = new Bitmap(fileIconMaxSize))
                 {
-                    Bitmap image = original.CopyToSquareCanvas(Color.Transparent);
-                    return image;
+                    return original.CopyToSquareCanvas(Color.Transparent);
                 }
             }
             return null;
@@ -266,11 +262,10 @@ namespace WcfServiceLibraryBackLED
         public static Bitmap GetModernAppLogoByFolderName(string folderName)
         {
             DirectoryInfo d = new DirectoryInfo(@"C:\Program Files\WindowsApps"); 
-            List<DirectoryInfo> files = d.EnumerateDirectories("*" + folderName + "*").ToList();
-            foreach (DirectoryInfo dir in files)
+            List<DirectoryInfo> folders = d.EnumerateDirectories("*" + folderName + "*").ToList();
+            foreach (DirectoryInfo dir in folders)
             {
-                string dirPath = dir.FullName;
-                Bitmap icon = GetIconFromManifestPath(dirPath);
+                Bitmap icon = GetIconFromManifestPath(dir.FullName);
                 if (icon != null) return icon;
             }
             return null;
