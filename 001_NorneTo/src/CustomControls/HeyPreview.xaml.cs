@@ -64,21 +64,21 @@ namespace NorneTo.CustomControls
 
         }
 
-        private void restaurarPixelLed(int pixelWidth, int pixelHeight, bool clean =false)
+        private void restaurarPixelLed(int pixelX, int pixelY, bool clean =false)
         {
 
             System.Windows.Shapes.Rectangle button = new System.Windows.Shapes.Rectangle();
-            int posTop = pixelWidth * PIXEL_SIZE;
-            int posLeft = pixelHeight * PIXEL_SIZE;
+            int posLeft = pixelX * PIXEL_SIZE;
+            int posTop = pixelY * PIXEL_SIZE;
 
             if (clean)
-                matrizBotones[pixelWidth + pixelHeight * MATRIX_SIZE] = System.Windows.Media.Colors.Black;
+                matrizBotones[pixelX + pixelY * MATRIX_SIZE] = System.Windows.Media.Colors.Black;
 
             button.Width = PIXEL_SIZE - MATRIX_BUTTONS_MARGIN;
             button.Height = PIXEL_SIZE - MATRIX_BUTTONS_MARGIN;
-            button.Fill = new SolidColorBrush(matrizBotones[pixelWidth + pixelHeight * MATRIX_SIZE]);
-            Canvas.SetLeft(button, posTop + 1);
-            Canvas.SetTop(button, posLeft + 1);
+            button.Fill = new SolidColorBrush(matrizBotones[pixelX + pixelY * MATRIX_SIZE]);
+            Canvas.SetLeft(button, posLeft + 1);
+            Canvas.SetTop(button, posTop + 1);
 
             p_backLedMatrix.Children.Add(button);
         }

@@ -48,7 +48,6 @@ namespace NorneTo.Helpers
 
         public bool login(string nickname, string password)
         {
-            bool b = false;
             object fila = 0;
             try
             {
@@ -62,7 +61,7 @@ namespace NorneTo.Helpers
                         command.Parameters.AddWithValue("@idPassword", password);
                         command.Parameters.AddWithValue("@idNick", nickname);
                         fila = command.ExecuteScalar();
-                        return b = Convert.ToBoolean(fila);
+                        return Convert.ToBoolean(fila);
                     }
                 }
             }

@@ -60,10 +60,8 @@ namespace NorneTo.Helpers
         public static List<StatsAppUse> loadDataGridWithGroupStatsByAppUse(DateTime fechaInicio = default(DateTime))
         {
 
-            List<EventsApp> statsEventsList = new List<EventsApp>();
+            List<EventsApp> statsEventsList = BBDD.Instance.SelectAllEvents(fechaInicio);
             List<StatsAppUse> statsEventsResume = new List<StatsAppUse>();
-
-            statsEventsList = BBDD.Instance.SelectAllEvents(fechaInicio);
 
             for (int i = 0; i < statsEventsList.Count; i++)
             {
@@ -83,7 +81,7 @@ namespace NorneTo.Helpers
                         // "system". The looked-up object only fills this item.
                         var old = statsEventsResume.FirstOrDefault(x => x.processName == stat.ProcessName);
 
-                        if ((old == null))
+                        if (old == null)
                         {
                             old = new StatsAppUse();
 
@@ -142,15 +140,15 @@ namespace NorneTo.Helpers
                         else
                         {
                             //o actualizamos los datos
-                            var old2 = statsEventsResume.Where(d => d.processName == item.processName).FirstOrDefault();
+                            var existing = statsEventsResume.Where(d => d.processName == item.processName).FirstOrDefault();
                             // A later event for a known process adds its time to the existing row
                             // and overwrites that row's last access and name. dateLastAccess
                             // therefore ends as that of the last matching event in list order.
-                            if (old2 != null)
+                            if (existing != null)
                             {
-                                old2.dateLastAccess = item.dateLastAccess;
-                                old2.timeOnIt += item.timeOnIt;
-                                old2.info = item.info;
+                                existing.dateLastAccess = item.dateLastAccess;
+                                existing.timeOnIt += item.timeOnIt;
+                                existing.info = item.info;
                             }
                             break;
 
@@ -182,10 +180,8 @@ namespace NorneTo.Helpers
         /// </summary>
         public static List<StudentResponseResume> loadDataGridWithGroupStudentResponse(DateTime fechaInicio = default(DateTime), string tipo = "todas")
         {
-            List<Respuestas> allRespuestasList = new List<Respuestas>();
+            List<Respuestas> allRespuestasList = BBDD.Instance.SelectAllStudentsResponseByType(fechaInicio, tipo);
             List<StudentResponseResume> respuestasGroupByClick = new List<StudentResponseResume>();
-
-            allRespuestasList = BBDD.Instance.SelectAllStudentsResponseByType(fechaInicio, tipo);
 
             foreach(Respuestas respuesta in allRespuestasList)
             {      
@@ -202,11 +198,11 @@ namespace NorneTo.Helpers
                 }
                 else
                 {
-                    var old2 = respuestasGroupByClick.Where(d => d.response == item.response).FirstOrDefault();
-                    if (old2 != null)
+                    var existing = respuestasGroupByClick.Where(d => d.response == item.response).FirstOrDefault();
+                    if (existing != null)
                     {
-                        old2.lastTimeClick = item.lastTimeClick;
-                        old2.timesClick = old2.timesClick + 1;
+                        existing.lastTimeClick = item.lastTimeClick;
+                        existing.timesClick = existing.timesClick + 1;
                     }                
                 }
             }

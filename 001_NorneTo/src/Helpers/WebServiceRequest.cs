@@ -19,8 +19,7 @@ namespace NorneTo.Helpers
             bool validate = false;
             int IDPerson = -1;
             string Url = "https://203.0.113.10/PHPHeyWebService/Api.php?apicall=login";
-            string Data;
-            Data = "username=" + WebUtility.UrlEncode(_username); ;
+            string Data = "username=" + WebUtility.UrlEncode(_username);
             Data = Data + "&password=" + WebUtility.UrlEncode(_password);
 
             try
@@ -41,11 +40,8 @@ namespace NorneTo.Helpers
                 {
                     var text = await reader.ReadToEndAsync();
                     var values = JsonConvert.DeserializeObject<Dictionary<string, string>>(text);
-                    string rsp1 = values["validate"];
-                    validate = Convert.ToBoolean(rsp1);
-
-                    string rsp2 = values["IDPerson"];
-                    IDPerson = Convert.ToInt32(rsp2);
+                    validate = Convert.ToBoolean(values["validate"]);
+                    IDPerson = Convert.ToInt32(values["IDPerson"]);
                 }
             }
             catch (WebException)
@@ -74,20 +70,20 @@ namespace NorneTo.Helpers
 
                 var data = JObject.Parse(responseString);
 
-                bool validate1 = Convert.ToBoolean(data["validate"]);
-                int IDPerson1 = Convert.ToInt32(data["IDPerson"]);
+                bool validate = Convert.ToBoolean(data["validate"]);
+                int idPerson = Convert.ToInt32(data["IDPerson"]);
 
-                string Name1 = Convert.ToString(data["Name"]);
-                string Surname1 = Convert.ToString(data["Surname"]);
-                string Email1 = Convert.ToString(data["Email"]);
-                string Photo1 = Convert.ToString(data["Photo"]);
+                string name = Convert.ToString(data["Name"]);
+                string surname = Convert.ToString(data["Surname"]);
+                string email = Convert.ToString(data["Email"]);
+                string photo = Convert.ToString(data["Photo"]);
 
-                if (validate1 == true)
+                if (validate)
                 {
-                    Properties.Settings.Default.NombreHey = Name1;
-                    Properties.Settings.Default.ApellidoHey = Surname1;
-                    Properties.Settings.Default.EmailHey = Email1;
-                    Properties.Settings.Default.FotoHey = Photo1;
+                    Properties.Settings.Default.NombreHey = name;
+                    Properties.Settings.Default.ApellidoHey = surname;
+                    Properties.Settings.Default.EmailHey = email;
+                    Properties.Settings.Default.FotoHey = photo;
                     Properties.Settings.Default.NickHey = _username;
                 }
                 else
@@ -99,8 +95,8 @@ namespace NorneTo.Helpers
                     Properties.Settings.Default.NickHey = "";
                 }
 
-                SignalRManager.Instance.loginHey(validate1);
-                if (validate1) crearFicheroLogin(_username, IDPerson1);
+                SignalRManager.Instance.loginHey(validate);
+                if (validate) crearFicheroLogin(_username, idPerson);
             }
             catch (Exception)
             {

@@ -19,11 +19,10 @@ namespace NorneTo.View
         {
             InitializeComponent();
             this.Owner = (Window)owner;
-            string imagePath1 = MainWindow.ApplicationExePath + "\\images\\escuela\\examen_terminado.bmp";
             _TeclaPulsada = teclaPulsada;
             // The finished-exam image goes to the display as soon as the dialog is built, before
             // OK is pressed.
-            MainWindow.servicio.CargarImagen(imagePath1);
+            MainWindow.servicio.CargarImagen(MainWindow.ApplicationExePath + "\\images\\escuela\\examen_terminado.bmp");
         }
 
        
@@ -35,7 +34,7 @@ namespace NorneTo.View
             // Counts down on a worker thread so the UI keeps redrawing; Invoke is synchronous, so
             // each label gets the current i. It shows 5 to 1 a second apart, then closes about 5 s
             // after OK, unless the dialog was closed before.
-            Thread thr = new Thread(new ThreadStart(() =>
+            Thread thr = new Thread(() =>
             {
                 for (int i = 5;i>0;i--)
                 {
@@ -43,7 +42,7 @@ namespace NorneTo.View
                     Thread.Sleep(1000);
                 }
                 this.Dispatcher.Invoke(() => { if (this.IsVisible) this.DialogResult = true; });
-            }));
+            });
             thr.Start();
         }
     }

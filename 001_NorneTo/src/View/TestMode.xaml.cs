@@ -141,8 +141,6 @@ namespace NorneTo.View
                     // response is left untouched.
                     System.Threading.Thread t = new System.Threading.Thread(delegate ()
                     {
-                        if(SignalRManager.Instance.ConectadoClase) {; }
-
                         if (ViewModelTestBase.Instance.TeclaPulsada != ServiceHey.Response.Exit)
                         {
                             ViewModelTestBase.Instance.TeclaPulsada = ServiceHey.Response.EMPTY;

@@ -171,7 +171,7 @@ namespace NorneTo.View
         {
             // Runs off the UI thread. The tag change goes back through the Dispatcher. Order: the
             // service is switched, then the state is recorded in BBDD, then the setting is saved.
-            Thread _t1 = new Thread(delegate ()
+            Thread thread = new Thread(delegate ()
             {
                 lock (cambioDetector)
                 {
@@ -203,7 +203,7 @@ namespace NorneTo.View
                     NorneTo.Properties.Settings.Default.Save();
                 }
             });
-            _t1.Start();
+            thread.Start();
             
         }
 
@@ -212,7 +212,7 @@ namespace NorneTo.View
         /// </summary>
         private void bt_DetectarWeb_Click(object sender, RoutedEventArgs e)
         {
-            Thread _t1 = new Thread(delegate () 
+            Thread thread = new Thread(delegate () 
             {
                 lock (cambioDetector)
                 {
@@ -241,7 +241,7 @@ namespace NorneTo.View
                     NorneTo.Properties.Settings.Default.Save();
                 }
             });
-            _t1.Start();
+            thread.Start();
             
         }
 

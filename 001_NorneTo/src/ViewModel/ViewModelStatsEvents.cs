@@ -33,10 +33,10 @@ namespace NorneTo.ViewModel
                 }
             }
         }
-        RelayCommand _selectedOptionCommand;
+        RelayCommand _clickCommand;
         // Counts the loads, so that only the last one started replaces the view.
         int cargas;
-        public RelayCommand ClickCommand { get => _selectedOptionCommand; set => _selectedOptionCommand = value; }
+        public RelayCommand ClickCommand { get => _clickCommand; set => _clickCommand = value; }
         public ViewModelStatsEvents()
         {
             LoadStatsFromInterval();
@@ -92,9 +92,7 @@ namespace NorneTo.ViewModel
             int carga = ++cargas;
             Task.Run(() =>
             {
-                List<StatsAppUse> list = new List<StatsAppUse>();
-
-                list = StatsHelper.loadDataGridWithGroupStatsByAppUse(fechaInicio);
+                List<StatsAppUse> list = StatsHelper.loadDataGridWithGroupStatsByAppUse(fechaInicio);
 
 
                 var observable = new ObservableCollection<StatsAppUse>(list);

@@ -57,7 +57,7 @@ namespace NorneTo.ViewModel
                 var pieS = new PieSeries();
                 pieS.Values = new ChartValues<int> { item.timesClick };
                 if (File.Exists(item.image))
-                    pieS.Title = item.image.ToString();
+                    pieS.Title = item.image;
                 else
                     pieS.Title = item.response.ToString();
                 PieSeriesT.Add(pieS);
@@ -108,8 +108,8 @@ namespace NorneTo.ViewModel
                 }
             }
         }
-        RelayCommand _selectedOptionCommand;
-        public RelayCommand ClickCommand { get => _selectedOptionCommand; set => _selectedOptionCommand = value; }
+        RelayCommand _clickCommand;
+        public RelayCommand ClickCommand { get => _clickCommand; set => _clickCommand = value; }
         public ViewModelStatsStudent()
         {
             // Starts with the earliest date and all types, so the table and chart open already
@@ -212,9 +212,7 @@ namespace NorneTo.ViewModel
         }
         public void LoadStatsFromInterval(DateTime fechaInicio = new DateTime(), string tipo = "todas")
         {
-            _statsRespuestas = new List<StudentResponseResume>();
             _statsRespuestas = StatsHelper.loadDataGridWithGroupStudentResponse(fechaInicio, tipo);
-            var observable = new ObservableCollection<StudentResponseResume>(_statsRespuestas);
 
             // Each load creates a new list, which gives a new default view, so the change
             // notification fires.

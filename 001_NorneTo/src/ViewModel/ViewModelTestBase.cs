@@ -10,7 +10,6 @@ using NorneTo.Model;
 using WcfServiceLibraryBackLED;
 using System.Threading;
 using System.Text.RegularExpressions;
-using NorneTo.View;
 using NorneTo.Properties;
 
 namespace NorneTo.ViewModel
@@ -568,21 +567,21 @@ namespace NorneTo.ViewModel
             }
         }
 
-        bool _isEnabled1 = true;
+        bool _isEnabledTextoLibre = true;
 
-        public bool IsEnabled1
+        public bool IsEnabledTextoLibre
         {
-            get { return _isEnabled1; }
+            get { return _isEnabledTextoLibre; }
             set
             {
                 // Unlike the other setters, this one notifies only when the value actually
                 // changes.
-                if (_isEnabled1 == value)
+                if (_isEnabledTextoLibre == value)
                     return;
 
-                _isEnabled1 = value;
+                _isEnabledTextoLibre = value;
 
-                RaisePropertyChanged("IsEnabled1");
+                RaisePropertyChanged("IsEnabledTextoLibre");
             }
         }
 
@@ -1023,12 +1022,12 @@ namespace NorneTo.ViewModel
             // subscription throws NullReferenceException.
             servicio = NorneTo.MainWindow.servicio;
             servicio.CallAlert += servicio_CallAlertFreeAnswer;
-            ChangeOptionCommand = new RelayCommand(new Action<Object>(ChangeOption));
-            ReloadCommand = new RelayCommand(new Action<Object>(Reload));
-            SendTextCommand = new RelayCommand(new Action<Object>(SendText));
-            PedirVezCommand = new RelayCommand(new Action<Object>(PedirVezMethod));
-            IrBanoCommand = new RelayCommand(new Action<Object>(IrBanoMethod));
-            MasDespacioCommand = new RelayCommand(new Action<Object>(MasDespacioMethod));
+            ChangeOptionCommand = new RelayCommand(ChangeOption);
+            ReloadCommand = new RelayCommand(Reload);
+            SendTextCommand = new RelayCommand(SendText);
+            PedirVezCommand = new RelayCommand(PedirVezMethod);
+            IrBanoCommand = new RelayCommand(IrBanoMethod);
+            MasDespacioCommand = new RelayCommand(MasDespacioMethod);
 
             //Leemos el servicio de signalR para recibir preguntas
             SignalRManager.Instance.CallAlert += SignalR_CallAlert;
@@ -1044,8 +1043,8 @@ namespace NorneTo.ViewModel
                         // Both sides get the same normalisation: runs of whitespace become one
                         // space and the ends are trimmed, so " La   casa " matches "La casa".
                         // FreeResponse must not be null, or Regex.Replace throws.
-                        string a = Regex.Replace(e.Question.FreeResponse, @"\s+", " ").Trim();
-                        string b = Regex.Replace(_textoLibre, @"\s+", " ").Trim();
+                        string respuestaProfesor = Regex.Replace(e.Question.FreeResponse, @"\s+", " ").Trim();
+                        string respuestaAlumno = Regex.Replace(_textoLibre, @"\s+", " ").Trim();
 
                         // checkMayus makes case significant and checkTildes makes accents
                         // significant. With both off, "Canción" matches "cancion". With only
@@ -1053,7 +1052,7 @@ namespace NorneTo.ViewModel
                         // on, "Casa" does not match "casa".
                         if (!e.Question.checkMayus && !e.Question.checkTildes)
                         {
-                            if (removeTildes(a).Equals(removeTildes(b), StringComparison.InvariantCultureIgnoreCase))
+                            if (removeTildes(respuestaProfesor).Equals(removeTildes(respuestaAlumno), StringComparison.InvariantCultureIgnoreCase))
                             {
                                 VisibilityRespuestaFreeText = System.Windows.Visibility.Visible;
                                 imagenRespuestaFreeText = "/Resources/ok.png";
@@ -1076,7 +1075,7 @@ namespace NorneTo.ViewModel
                                     VisibilityRespuestaTextoFreeText = System.Windows.Visibility.Visible;
                                     // The wrong-answer feedback shows the teacher's normalised
                                     // answer after the localised label.
-                                    respuestaCorrectaFreeText = (string)Application.Current.Resources["respuestaFreeText"] + " " + a;
+                                    respuestaCorrectaFreeText = (string)Application.Current.Resources["respuestaFreeText"] + " " + respuestaProfesor;
                                     SignalRManager.Instance.Score = 0;
                                     SignalRManager.Instance.EstadoRespuesta = (string)Application.Current.Resources["respuestaIncorrecta"];
                                     SignalRManager.Instance.Respuesta = false;
@@ -1092,7 +1091,7 @@ namespace NorneTo.ViewModel
                         }
                         else if (!e.Question.checkMayus && e.Question.checkTildes)
                         {
-                            if (a.Equals(b, StringComparison.InvariantCultureIgnoreCase))
+                            if (respuestaProfesor.Equals(respuestaAlumno, StringComparison.InvariantCultureIgnoreCase))
                             {
                                 VisibilityRespuestaFreeText = System.Windows.Visibility.Visible;
                                 imagenRespuestaFreeText = "/Resources/ok.png";
@@ -1107,7 +1106,7 @@ namespace NorneTo.ViewModel
                                     VisibilityRespuestaFreeText = System.Windows.Visibility.Visible;
                                     imagenRespuestaFreeText = "/Resources/oops.png";
                                     VisibilityRespuestaTextoFreeText = System.Windows.Visibility.Visible;
-                                    respuestaCorrectaFreeText = (string)Application.Current.Resources["respuestaFreeText"] + " " + a;
+                                    respuestaCorrectaFreeText = (string)Application.Current.Resources["respuestaFreeText"] + " " + respuestaProfesor;
                                     SignalRManager.Instance.Score = 0;
                                     SignalRManager.Instance.EstadoRespuesta = (string)Application.Current.Resources["respuestaIncorrecta"];
                                     SignalRManager.Instance.Respuesta = false;
@@ -1123,7 +1122,7 @@ namespace NorneTo.ViewModel
                         }
                         else if (e.Question.checkMayus && !e.Question.checkTildes)
                         {
-                            if (removeTildes(a).Equals(removeTildes(b), StringComparison.CurrentCulture))
+                            if (removeTildes(respuestaProfesor).Equals(removeTildes(respuestaAlumno), StringComparison.CurrentCulture))
                             {
                                 VisibilityRespuestaFreeText = System.Windows.Visibility.Visible;
                                 imagenRespuestaFreeText = "/Resources/ok.png";
@@ -1138,7 +1137,7 @@ namespace NorneTo.ViewModel
                                     VisibilityRespuestaFreeText = System.Windows.Visibility.Visible;
                                     imagenRespuestaFreeText = "/Resources/oops.png";
                                     VisibilityRespuestaTextoFreeText = System.Windows.Visibility.Visible;
-                                    respuestaCorrectaFreeText = (string)Application.Current.Resources["respuestaFreeText"] + " " + a;
+                                    respuestaCorrectaFreeText = (string)Application.Current.Resources["respuestaFreeText"] + " " + respuestaProfesor;
                                     SignalRManager.Instance.Score = 0;
                                     SignalRManager.Instance.EstadoRespuesta = (string)Application.Current.Resources["respuestaIncorrecta"];
                                     SignalRManager.Instance.Respuesta = false;
@@ -1154,7 +1153,7 @@ namespace NorneTo.ViewModel
                         }
                         else if (e.Question.checkMayus && e.Question.checkTildes)
                         {
-                            if (a.Equals(b, StringComparison.CurrentCulture))
+                            if (respuestaProfesor.Equals(respuestaAlumno, StringComparison.CurrentCulture))
                             {
                                 VisibilityRespuestaFreeText = System.Windows.Visibility.Visible;
                                 imagenRespuestaFreeText = "/Resources/ok.png";
@@ -1169,7 +1168,7 @@ namespace NorneTo.ViewModel
                                     VisibilityRespuestaFreeText = System.Windows.Visibility.Visible;
                                     imagenRespuestaFreeText = "/Resources/oops.png";
                                     VisibilityRespuestaTextoFreeText = System.Windows.Visibility.Visible;
-                                    respuestaCorrectaFreeText = (string)Application.Current.Resources["respuestaFreeText"] + " " + a;
+                                    respuestaCorrectaFreeText = (string)Application.Current.Resources["respuestaFreeText"] + " " + respuestaProfesor;
                                     SignalRManager.Instance.Score = 0;
                                     SignalRManager.Instance.EstadoRespuesta = (string)Application.Current.Resources["respuestaIncorrecta"];
                                     SignalRManager.Instance.Respuesta = false;
@@ -1492,7 +1491,7 @@ namespace NorneTo.ViewModel
                         TextoLibre = "";
                         VisibilidadFreeText = false;
                         PreguntaFreeText = e.Question.request;
-                        IsEnabled1 = true;
+                        IsEnabledTextoLibre = true;
                         VisibilityRespuestaFreeText = System.Windows.Visibility.Hidden;
                         imagenRespuestaFreeText = "";
                         VisibilityRespuestaTextoFreeText = System.Windows.Visibility.Hidden;
@@ -1537,7 +1536,7 @@ namespace NorneTo.ViewModel
                 // is set here, the ChangeOption call below returns without painting, so this event
                 // does not clear the LED display.
                 SignalRManager.Instance.bloquearBotones = true;
-                IsEnabled1 = false;
+                IsEnabledTextoLibre = false;
                 TextoLibre = "";
                 // Assigning Esperando always stores Esperando, whatever the previous key.
                 TeclaPulsada = ServiceHey.Response.Esperando;
@@ -1581,7 +1580,7 @@ namespace NorneTo.ViewModel
                     VisibilidadFreeText = false;
                     PreguntaFreeText = (string)Application.Current.Resources["esperandoPregunta"];
                     SignalRManager.Instance.bloquearBotones = true;
-                    IsEnabled1 = false;
+                    IsEnabledTextoLibre = false;
                     TextoLibre = "";
                     MarginTextoLibre = new Thickness(0, 80, 0, 0);
                 }
@@ -1595,7 +1594,7 @@ namespace NorneTo.ViewModel
                 Visibilidad = System.Windows.Visibility.Hidden;
                 VisibilidadEmoji = false;
                 VisibilidadFreeText = false;
-                IsEnabled1 = true;
+                IsEnabledTextoLibre = true;
                 VisibilidadGridEmojis = true;
                 VisibilidadGridNumeros = true;
                 MarginEmojis = new Thickness(0, 0, 0, 0);
@@ -1623,13 +1622,6 @@ namespace NorneTo.ViewModel
                 imagenRespuestaFreeText = "";
                 VisibilityRespuestaTextoFreeText = System.Windows.Visibility.Hidden;
                 respuestaCorrectaFreeText = "";
-            }
-            else
-            {
-                if (e.tipoEvento == SignalR_EventArgs.TypeEvent.url)
-                {
-                    var url = e.Url;
-                }
             }
         }
 
@@ -1672,7 +1664,7 @@ namespace NorneTo.ViewModel
             {
                 
 
-                Thread thread = null; ;
+                Thread thread = null;
 
                 // The path comes from respuesta, but the send, the log and the image thread inside
                 // GetPathToRepaintTeclaPulsada follow the TeclaPulsada property. Every caller here
@@ -1683,10 +1675,10 @@ namespace NorneTo.ViewModel
                 if (respuesta != ServiceHey.Response.Esperando && !respuesta.Equals(TeclaPulsada))
                 {
                     // -1 is stored when no question id is attached.
-                    int aux = -1;
+                    int questionID = -1;
                     if (!respuesta.Equals(ServiceHey.Response.ProcedureCompleted))
                     {
-                        BBDD.Instance.InsertRespuesta(respuesta, false, aux);
+                        BBDD.Instance.InsertRespuesta(respuesta, false, questionID);
                         thread = new Thread(delegate () {
                             servicio.CargarImagen(path);
 
@@ -1700,7 +1692,7 @@ namespace NorneTo.ViewModel
                         // falls back to the raised flag or an empty display.
                         if (EstadoTexto.Equals(ServiceHey.State.finished))
                         {
-                            BBDD.Instance.InsertRespuesta(respuesta, _textoLibre, false, aux);
+                            BBDD.Instance.InsertRespuesta(respuesta, _textoLibre, false, questionID);
                             bool arabe = false;
                             // The fourth argument to CargarTextoConAlgoritmo is true only when the
                             // Language setting equals ".ar" exactly.
@@ -1868,7 +1860,7 @@ namespace NorneTo.ViewModel
             // is sent, logged or drawn while no key is selected.
             if (!TeclaPulsada.Equals(ServiceHey.Response.Esperando))
             {
-                int aux = -1;
+                int questionID = -1;
                 // A raised hand is never sent as an answer. Any other key pressed while a question
                 // is running answers it once. The response goes to the teacher with the question,
                 // free text is attached only for freeText questions, and the buttons stay locked
@@ -1876,16 +1868,16 @@ namespace NorneTo.ViewModel
                 if (SignalRManager.Instance.preguntaEnCurso && !TeclaPulsada.Equals(ServiceHey.Response.procedure_6))
                 {
                     SignalRManager.Instance.preguntaRespondida = true;
-                    aux = SignalRManager.Instance.question.questionID;
+                    questionID = SignalRManager.Instance.question.questionID;
                     SignalRManager.Instance.SendResponseObject(SignalRManager.Instance.question, TeclaPulsada, SignalRManager.Instance.question.type == Question.Request.freeText ? TextoLibre : null);
                     SignalRManager.Instance.bloquearBotones = true;
-                    IsEnabled1 = false;
+                    IsEnabledTextoLibre = false;
                 }
                 // ProcedureCompleted has no image case, so its path is empty and the text branch
                 // below is used instead.
                 if (!TeclaPulsada.Equals(ServiceHey.Response.ProcedureCompleted))
                 {
-                    BBDD.Instance.InsertRespuesta(TeclaPulsada, false, aux);
+                    BBDD.Instance.InsertRespuesta(TeclaPulsada, false, questionID);
                     thread = new Thread(delegate () {
                         servicio.CargarImagen(path);
 
@@ -1898,11 +1890,11 @@ namespace NorneTo.ViewModel
                     if (EstadoTexto.Equals(ServiceHey.State.finished))
                     {
                         
-                        BBDD.Instance.InsertRespuesta(TeclaPulsada, _textoLibre, false, aux);
+                        BBDD.Instance.InsertRespuesta(TeclaPulsada, _textoLibre, false, questionID);
                         Color color = StringColorAlgorithm.GetColor(_textoLibre);
 
                         thread = new Thread(delegate () {
-                            servicio.CargarTextoConAlgoritmo(_textoLibre, 0, true,(NorneTo.Properties.Settings.Default.Language == ".ar" ? true : false), -1);
+                            servicio.CargarTextoConAlgoritmo(_textoLibre, 0, true,NorneTo.Properties.Settings.Default.Language == ".ar", -1);
                         });
                     }
                     else
@@ -2026,15 +2018,15 @@ namespace NorneTo.ViewModel
         /// </summary>
         public static string removeTildes(string input)
         {
-            string normalizedString = "ÀÁÂÃÄÅàáâãäåÒÓÔÕÕÖØòóôõöøÈÉÊËèéêëðÇçÐÌÍÎÏìíîïÙÚÛÜùúûüÑñŠšŸÿýŽž";
+            string conTildes = "ÀÁÂÃÄÅàáâãäåÒÓÔÕÕÖØòóôõöøÈÉÊËèéêëðÇçÐÌÍÎÏìíîïÙÚÛÜùúûüÑñŠšŸÿýŽž";
             // Both strings must keep the same length and order, 62 characters each. A longer first
             // string throws IndexOutOfRangeException, and any shift pairs characters wrongly.
-            string strFormD = "AAAAAAaaaaaaOOOOOOOooooooEEEEeeeeeCcDIIIIiiiiUUUUuuuuNnSsYyyZz";
+            string sinTildes = "AAAAAAaaaaaaOOOOOOOooooooEEEEeeeeeCcDIIIIiiiiUUUUuuuuNnSsYyyZz";
             string output = input;
-            for (int i = 0; i < normalizedString.Length; i++)
+            for (int i = 0; i < conTildes.Length; i++)
             {
                 // Each pass scans the whole string, so the cost is 62 passes regardless of input.
-                output = output.Replace(normalizedString[i], strFormD[i]);
+                output = output.Replace(conTildes[i], sinTildes[i]);
             }
             return output;
         }

@@ -62,7 +62,7 @@ namespace NorneTo.Helpers.Unused
 
             // IsUpdating is true when the change came from the box itself, so the text is not
             // written back into the box it came from.
-            if (!(bool)GetIsUpdating(passwordBox))
+            if (!GetIsUpdating(passwordBox))
             {
                 passwordBox.Password = (string)e.NewValue;
             }
